@@ -138,7 +138,7 @@ namespace UsbPot
         private void Form_FormClosing(Object sender, FormClosingEventArgs e)
         {
             // The loop checks the state before each sleep, at 0, 100, …, 1900 ms, so it waits at
-            // most 20 × 100 ms = 2 s and ends early once the comms task reports Completed. It
+            // most 20 × 100 ms = 2 s and ends early once the comms task reports SerialClosed. It
             // sleeps on the UI thread. Any UpdateForm_ call that a worker posts with BeginInvoke
             // during the wait only runs after this handler returns.
             int totalMsWaiting = 0;
@@ -154,7 +154,7 @@ namespace UsbPot
                 {
                     // test VM state waiting for Comms task to
                     // complete                    
-                    if (vm.commsState == CommsStateEnum.Completed)
+                    if (vm.commsState == CommsStateEnum.SerialClosed)
                         break;
                 }
             }

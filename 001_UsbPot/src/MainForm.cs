@@ -65,7 +65,7 @@ namespace UsbPot
 
         /// <summary>
         /// Asks the VM to close the port, then blocks the UI thread polling commsState until it
-        /// reports ClosedPort. The form closes regardless.
+        /// reports SerialClosed. The form closes regardless.
         /// </summary>
         private void Form_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -76,7 +76,7 @@ namespace UsbPot
 				// 100 ms per pass, giving up after 20 passes (2000 ms).
 				for (;;)
 				{
-					if (vm.commsState == CommsStateEnum.ClosedPort)
+					if (vm.commsState == CommsStateEnum.SerialClosed)
 						break;
 					Thread.Sleep(100);
 					ms_count +=100;
