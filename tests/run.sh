@@ -10,7 +10,7 @@ export MONO_REGISTRY_PATH=$(mktemp -d)
 trap 'rm -rf "$MONO_REGISTRY_PATH"' EXIT
 cd build
 if [ -z "$DISPLAY" ]; then
-    xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" UsbPot.Tests.dll -parallel none "$@"
+    xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" UsbPot.Tests.dll -noshadow -parallel none "$@"
 else
-    mono "$runner" UsbPot.Tests.dll -parallel none "$@"
+    mono "$runner" UsbPot.Tests.dll -noshadow -parallel none "$@"
 fi

@@ -16,7 +16,7 @@ namespace UsbPot.Tests
         /// </summary>
         public static string BuildDir
         {
-            get { return Path.GetDirectoryName(typeof(Harness).Assembly.Location); }
+            get { return Path.GetDirectoryName(new Uri(typeof(Harness).Assembly.CodeBase).LocalPath); }
         }
 
         public static bool Until(Func<bool> condition, int timeoutMs)
