@@ -261,7 +261,7 @@ namespace UsbPotBackEndLib
                 lineBuilder.Append(text);
                 string lineBuilderContents = lineBuilder.ToString();
                 int posnTerm = lineBuilderContents.IndexOf(lineTerminator);
-                if (posnTerm >= 0)
+                while (posnTerm >= 0)
                 {
                     string line = lineBuilderContents.Substring(0, posnTerm);
                     string remainder = lineBuilderContents.Substring(posnTerm + lineTerminator.Length);
@@ -277,6 +277,8 @@ namespace UsbPotBackEndLib
                     {
                         Raise_LineReceived(line);
                     }
+                    lineBuilderContents = lineBuilder.ToString();
+                    posnTerm = lineBuilderContents.IndexOf(lineTerminator);
                 }
             }
             catch (Exception ex)
