@@ -241,8 +241,12 @@ namespace UsbPotBackEndLib
 			Task.Run(() =>
 			{
 				// Runs off the pipe reader's thread because the handlers block for up to 1500 ms
-				// while they wait on the serial reply.
-				this.Pipe_ProcessLine(pipeLine);
+				// while they wait on the serial reply. One line at a time: the handlers read the
+				// shared protocol message, which the next line would overwrite.
+				lock (protocol)
+				{
+					this.Pipe_ProcessLine(pipeLine);
+				}
 			});
 		}
 
