@@ -438,7 +438,8 @@ namespace UsbPotBackEndLib
 
 			var task = Task.Run(() =>
 			{
-				List<ComPortInfo> deviceList = comPortHelper.GetDevices();
+				// GetDevices gives null when the lookup finds no USB device at all: no pot either.
+				List<ComPortInfo> deviceList = comPortHelper.GetDevices() ?? new List<ComPortInfo>();
 
 				foreach (var cpi in deviceList)
 				{
