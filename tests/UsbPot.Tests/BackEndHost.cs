@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using UsbPotLib;
 
@@ -14,14 +14,14 @@ namespace UsbPot.Tests
     {
         public readonly PipeServer Server;
         public readonly Process Process;
-        private readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+        private readonly List<string> lines = new List<string>();
         private int seq = 0;
 
         public BackEndHost()
         {
             string pipeName = Guid.NewGuid().ToString();
             Server = new PipeServer(pipeName);
-            Server.LineReceived += (s, e) => lines.Add(e.Line);
+            Server.LineReceived += (s, e) => { lock (lines) lines.Add(e.Line); };
             Server.PipeListenAsync();
             ProcessStartInfo info = new ProcessStartInfo("mono", "UsbPotBackEnd.exe " + pipeName + " 42");
             info.WorkingDirectory = Harness.BuildDir;
@@ -56,15 +56,21 @@ namespace UsbPot.Tests
         /// <summary>The 'R' line for sequence number s, or null after timeoutMs.</summary>
         public PipeMessage Reply(int s, int timeoutMs)
         {
-            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
-            string line;
-            while (lines.TryTake(out line, Math.Max(0, (int)(end - DateTime.Now).TotalMilliseconds)))
+            PipeMessage reply = null;
+            Harness.Until(() =>
             {
-                ProtocolProcessor p = new ProtocolProcessor();
-                if (p.Process(line) && p.PipeMessage.QueryType == 'R' && p.PipeMessage.SeqNumber == s)
-                    return p.PipeMessage;
-            }
-            return null;
+                lock (lines)
+                {
+                    foreach (string line in lines)
+                    {
+                        ProtocolProcessor p = new ProtocolProcessor();
+                        if (p.Process(line) && p.PipeMessage.QueryType == 'R' && p.PipeMessage.SeqNumber == s)
+                            reply = p.PipeMessage;
+                    }
+                }
+                return reply != null;
+            }, timeoutMs);
+            return reply;
         }
 
         public static int Value16(PipeMessage m)

@@ -49,6 +49,38 @@ namespace UsbPot.Tests
         }
 
         [Fact]
+        public void StoreIsRefusedWhenTheTwentySlotsAreFull()
+        {
+            using (var pot = new PotDevice("BACKC", "COM53"))
+            using (var backEnd = new BackEndHost())
+            {
+                Assert.Equal(1, backEnd.Query(CmdCodeEnum.OpenComPort, "35").Payload[0]);
+                Assert.Equal(65535, BackEndHost.Value16(backEnd.Query(CmdCodeEnum.StoreRDAC, "")));    // C0 clear
+                Assert.Equal(1, BackEndHost.Value16(backEnd.Query(CmdCodeEnum.WriteCtrlReg, "01")));
+                for (int i = 0; i < 20; i++)
+                    Assert.Equal(512, BackEndHost.Value16(backEnd.Query(CmdCodeEnum.StoreRDAC, "")));
+                Assert.Equal(0x3FF, BackEndHost.Value16(backEnd.Query(CmdCodeEnum.ReadMemory, "15")));  // slots 10-19
+                Assert.Equal(65535, BackEndHost.Value16(backEnd.Query(CmdCodeEnum.StoreRDAC, "")));
+                Assert.Equal(1, BackEndHost.Value16(backEnd.Query(CmdCodeEnum.ReadCtrlReg, "")));       // CR3 cleared
+            }
+        }
+
+        [Fact]
+        public void LinesInOneWriteAreEachAnsweredAndABadChecksumIsNot()
+        {
+            using (var backEnd = new BackEndHost())
+            {
+                int bad = backEnd.NextSeq(), first = backEnd.NextSeq(), second = backEnd.NextSeq();
+                backEnd.Send("$PIPE,Q," + bad + ",3,*00\r\n"
+                    + BackEndHost.Line("$PIPE,Q," + first + ",5,")
+                    + BackEndHost.Line("$PIPE,Q," + second + ",13,00"));
+                Assert.NotNull(backEnd.Reply(first, 5000));
+                Assert.NotNull(backEnd.Reply(second, 5000));
+                Assert.Null(backEnd.Reply(bad, 1000));
+            }
+        }
+
+        [Fact]
         public void EndsWhenTheFrontEndsPipeHasGone()
         {
             using (var backEnd = new BackEndHost())

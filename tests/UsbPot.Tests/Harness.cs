@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -71,14 +72,64 @@ namespace UsbPot.Tests
             return (T)Form.Invoke(f);
         }
 
-        public string Text(string controlName)
+        public T Find<T>(string controlName, Form form = null) where T : Control
         {
-            return Ui(() => Form.Controls.Find(controlName, true)[0].Text);
+            return Ui(() => (T)(form ?? Form).Controls.Find(controlName, true)[0]);
         }
 
-        public void Click(string controlName)
+        public string Text(string controlName, Form form = null)
         {
-            Ui(() => { ((Button)Form.Controls.Find(controlName, true)[0]).PerformClick(); return 0; });
+            Control c = Find<Control>(controlName, form);
+            return Ui(() => c.Text);
+        }
+
+        public void SetText(string controlName, string text, Form form = null)
+        {
+            Control c = Find<Control>(controlName, form);
+            Ui(() => c.Text = text);
+        }
+
+        /// <summary>Clicks a button; it does not wait, since a click may open a modal dialog.</summary>
+        public void Click(string controlName, Form form = null)
+        {
+            Button b = Find<Button>(controlName, form);
+            Form.BeginInvoke(new Action(b.PerformClick));
+        }
+
+        public void Check(string controlName, Form form = null)
+        {
+            CheckBox c = Find<CheckBox>(controlName, form);
+            Ui(() => c.Checked = true);
+        }
+
+        /// <summary>Presses a key in a text box (its KeyUp event, as the window gets it).</summary>
+        public void Key(string controlName, Keys key)
+        {
+            Control c = Find<Control>(controlName);
+            System.Reflection.MethodInfo onKeyUp = typeof(Control).GetMethod("OnKeyUp",
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Ui(() => onKeyUp.Invoke(c, new object[] { new KeyEventArgs(key) }));
+        }
+
+        /// <summary>Picks the combo box entry, as a user does.</summary>
+        public void Select(string controlName, string item)
+        {
+            ComboBox c = Find<ComboBox>(controlName);
+            Harness.WaitFor(() => Ui(() => c.Items.Contains(item)), 10000, item + " in " + controlName);
+            Ui(() => c.SelectedItem = item);
+        }
+
+        /// <summary>The open settings dialog (shown modally by the Settings button).</summary>
+        public Form Dialog()
+        {
+            Form dlg = null;
+            Harness.WaitFor(() => (dlg = Ui(() => Application.OpenForms.OfType<SettingsDialog>().FirstOrDefault())) != null, 5000, "the settings dialog");
+            return dlg;
+        }
+
+        public void WaitText(string controlName, string text, int timeoutMs = 10000, Form form = null)
+        {
+            Harness.WaitFor(() => Text(controlName, form) == text, timeoutMs, controlName + " to show \"" + text + "\" (shows \"" + Text(controlName, form) + "\")");
         }
 
         public void Dispose()
