@@ -129,7 +129,8 @@ namespace UsbPot.Tests
 
         public void WaitText(string controlName, string text, int timeoutMs = 10000, Form form = null)
         {
-            Harness.WaitFor(() => Text(controlName, form) == text, timeoutMs, controlName + " to show \"" + text + "\" (shows \"" + Text(controlName, form) + "\")");
+            if (!Harness.Until(() => Text(controlName, form) == text, timeoutMs))
+                throw new TimeoutException(controlName + " shows \"" + Text(controlName, form) + "\", not \"" + text + "\"");
         }
 
         public void Dispose()
