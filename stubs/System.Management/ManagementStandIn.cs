@@ -187,9 +187,14 @@ namespace System.Management
     /// </summary>
     internal static class UsbRegistry
     {
+        // Mono's registry keys may not be used by two threads at once: closing one key drops the
+        // handle of another open on the same folder. The watchers' timers and searches take turns.
+        private static readonly object registryLock = new object();
+
         public static List<string[]> Devices(bool readNames = true)
         {
             List<string[]> devices = new List<string[]>();
+            lock (registryLock)
             using (RegistryKey usb = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Enum\USB"))
             {
                 if (usb == null)
