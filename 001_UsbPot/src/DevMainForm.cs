@@ -292,7 +292,7 @@ namespace UsbPot
 
             // e.g 'Pot1 (COM3)' becomes 'COM3'
             string selectedDeviceComPort = "";
-            int subStrIndex = optionText.IndexOf("COM");
+            int subStrIndex = optionText.LastIndexOf("COM");
 
             // Null or None both mean None
             if (optionText == "None" || subStrIndex < 0)
@@ -303,7 +303,7 @@ namespace UsbPot
             {
                 // look for COM
                 string comString = optionText.Substring(subStrIndex);
-                // The COM part runs from the first "COM" to the end, with ')' removed. For
+                // The COM part runs from the last "COM" to the end, with ')' removed. For
                 // example, 'Pot1 (COM12)' becomes 'COM12)' and then 'COM12'.
                 selectedDeviceComPort = comString.Replace(")", string.Empty);
             }
@@ -1211,7 +1211,7 @@ namespace UsbPot
                     if (vm.CurrentConnectionDeviceName != devName)
                     {
                         // Update MVVM class DevName property
-                        vm.DevName = dlg.DeviceName;
+                        vm.DevName = devName;
 
                         // Send request to write name data to memory.
                         vm.WriteNameSettingsRequest = true;                        

@@ -207,7 +207,7 @@ namespace UsbPot
 
         /// <summary>
         /// For an item like "MyUSBpot (COM4)": the first word gives the name "MyUSBpot"; the text
-        /// from "COM" with ")" removed gives "COM4". "None" sets both to "None".
+        /// from the last "COM" with ")" removed gives "COM4". "None" sets both to "None".
         /// </summary>
         private void cmbComPort_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -226,9 +226,9 @@ namespace UsbPot
 			}
 			else //---something like MyUSBpot (COM4)---
 			{
-				// Every item other than "None" must contain "COM"; otherwise IndexOf returns -1
+				// Every item other than "None" must contain "COM"; otherwise LastIndexOf returns -1
 				// and Substring throws.
-				index0 = strItem.IndexOf("COM");
+				index0 = strItem.LastIndexOf("COM");
 				string s0A = strItem.Substring(index0);
 				comPort = s0A.Replace(")", string.Empty);
 			}
@@ -349,8 +349,7 @@ namespace UsbPot
 			{
 				string newName = dlg.DeviceName.ToUpper();
 				newName = newName.Trim();
-				// The name is compared in trimmed uppercase form, but vm.DevName below receives
-				// the dialog text as typed.
+				// The name is checked, compared and sent in trimmed uppercase form.
 				bool nameValid = ValidateDeviceName(newName);
 				
 				// ValidateDeviceName accepts an empty string, so this check is what rejects a
@@ -359,7 +358,7 @@ namespace UsbPot
 				{
 					if (vm.CurrentConnectionDeviceName != newName)
 					{
-						vm.DevName = dlg.DeviceName;
+						vm.DevName = newName;
 						vm.WriteNameSettingsRequest = true;
 					}
 				}

@@ -322,8 +322,9 @@ namespace UsbPot
             else
             {
                 // Removes and disposes the busy overlay added in the constructor once the view
-                // model reports it is no longer busy. Only the false transition is handled.
-                if (isBusy == false)
+                // model reports it is no longer busy. Only the false transition is handled, and
+                // only when the overlay was added (the dialog opened busy).
+                if (isBusy == false && busyCtrl != null)
                 {
                     // Remove busy control
                     panel1.Controls.Remove(busyCtrl);

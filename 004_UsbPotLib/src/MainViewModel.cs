@@ -929,7 +929,7 @@ namespace UsbPotLib
                                         //
                                         // Find start of "COMx,"
                                         //
-                                        int comStart = s.IndexOf("COM");
+                                        int comStart = s.LastIndexOf("COM");
                                         // The entry is expected to end with the port in
                                         // parentheses. "... (COM7)" gives "COM7)" here and "COM7"
                                         // after the Replace below.

@@ -144,6 +144,9 @@ namespace UsbPot.Tests
                 host.Click("btnSettings");
                 Form dlg = host.Dialog();
                 Assert.False(host.Ui(() => host.Find<Panel>("panel1", dlg).Enabled));
+                // The view model going busy and back while this dialog has no busy overlay.
+                host.Ui(() => fe.Vm.IsSettingsBusy = true);
+                host.Ui(() => fe.Vm.IsSettingsBusy = false);
                 host.Click("button2", dlg);
                 Harness.WaitFor(() => host.Ui(() => Application.OpenForms.OfType<SettingsDialog>().Count() == 0), 5000, "the dialog to close");
 
@@ -161,22 +164,24 @@ namespace UsbPot.Tests
             }
         }
 
-        [Fact]
-        public void RenameGoesToThePotAndTheConnectionFollows()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void RenameGoesToThePotAndTheConnectionFollows(bool dev)
         {
             FrontEnd fe;
             using (var pot = new PotDevice("WINE", "COM85"))
-            using (var host = Main(out fe))
+            using (var host = dev ? Dev(out fe) : Main(out fe))
             {
                 OpenInWindow(host, fe, pot);
                 host.Click("btnSettings");
                 Form dlg = host.Dialog();
                 host.WaitText("txtDeviceName", "WINE", 10000, dlg);
-                host.SetText("txtDeviceName", "WinE2", dlg);
+                host.SetText("txtDeviceName", " WinE2 ", dlg);
                 host.Click("button1", dlg);
 
-                fe.WaitLogged("REQUEST>>>'name WinE2', RESPONSE>>>'OK'");
-                Harness.WaitFor(() => pot.PlugIns("WinE2") == 1, 10000, "the pot to restart as WinE2");
+                fe.WaitLogged("REQUEST>>>'name WINE2', RESPONSE>>>'OK'");
+                Harness.WaitFor(() => pot.PlugIns("WINE2") == 1, 10000, "the pot to restart as WINE2");
                 fe.WaitLogged("Kill BackEnd process...");
                 Harness.WaitFor(() => fe.Log.Count(l => l == "[RX: PIPE 'R' OpenComPort: comPortState=1]") == 2, 20000, "the reopening");
                 fe.WaitState(CommsStateEnum.SerialOpen);
