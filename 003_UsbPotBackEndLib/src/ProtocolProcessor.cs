@@ -20,9 +20,9 @@ namespace UsbPotBackEndLib
         public bool Process(string line)
         {
             char[] delimiterChars = { ',', '*' };
-            // '*' is also a split char, so the checksum lands in args[5] and never becomes part of
-            // the payload field.
-            string[] args = line.Split(delimiterChars);
+            // The checksum after '*' is cut off first, so it never becomes part of the payload
+            // field, even on a line that has no payload field.
+            string[] args = line.Split('*')[0].Split(delimiterChars);
 
             bool status = false;
 
@@ -88,8 +88,8 @@ namespace UsbPotBackEndLib
 
         /// <summary>
         /// XOR of every char before '*', skipping '$', compared with the hex after '*'. Example:
-        /// "$AB*03" gives 0x41^0x42 = 0x03, so it is valid. A missing '*' compares with 0, and bad
-        /// hex after '*' throws.
+        /// "$AB*03" gives 0x41^0x42 = 0x03, so it is valid. A missing '*' compares with 0, and empty
+        /// or bad hex after '*' fails.
         /// </summary>
         public static bool ValidateChecksum(string line)
         {
@@ -104,7 +104,10 @@ namespace UsbPotBackEndLib
                 if (aByte == '*')
                 {
                     string checkSumHexStr = line.Substring(ndx + 1);
-                    foundChecksum = int.Parse(checkSumHexStr, System.Globalization.NumberStyles.HexNumber);
+                    if (!int.TryParse(checkSumHexStr, System.Globalization.NumberStyles.HexNumber, null, out foundChecksum))
+                    {
+                        return false;
+                    }
                     break;
                 }
                 if (aByte != '$')

@@ -31,10 +31,10 @@ namespace UsbPotLib
         /// </summary>
         public bool Process(string line)
         {
-            // Splitting on '*' as well puts the checksum in its own last element. For example,
-            // "$PIPE,Q,5,3,0a1b*hh" splits into $PIPE, Q, 5, 3, 0a1b and hh.
+            // The checksum after '*' is cut off first, so it never lands in a field. For example,
+            // "$PIPE,Q,5,3,0a1b*hh" splits into $PIPE, Q, 5, 3 and 0a1b.
             char[] chars = { ',', '*' };
-            string[] args = line.Split(chars);
+            string[] args = line.Split('*')[0].Split(chars);
             bool success = false;
 
             if (args.Length == 0) return false;
@@ -113,8 +113,11 @@ namespace UsbPotLib
                 if (b == '*') // stop checksum
                 {
                     string s = line.Substring(i + 1);
-                    // Non-hex text after '*' throws out of this method. Process does not catch it.
-                    checksum = int.Parse(s, System.Globalization.NumberStyles.HexNumber);
+                    // Empty, non-hex or too long text after '*' fails the line.
+                    if (!int.TryParse(s, System.Globalization.NumberStyles.HexNumber, null, out checksum))
+                    {
+                        return false;
+                    }
                     break;
                 }
                 else if (b != '$')  // ignore start of packet char $

@@ -39,6 +39,7 @@ namespace UsbPot.Tests
         [Theory]
         [InlineData("$PIPE,Q,1,1,00*FF")]        // wrong checksum
         [InlineData("short")]                     // short line, no '*': checksum 0 never matches
+        [InlineData("$PIPE,Q,1,1,00*")]           // no checksum after '*'
         public void RejectedLinesLeaveTheMessageAlone(string line)
         {
             var front = new Front.ProtocolProcessor();
