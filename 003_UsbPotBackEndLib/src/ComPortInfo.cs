@@ -62,9 +62,8 @@ namespace UsbPotBackEndLib
                 object mangObjStatus = null;
                 object mangObjCaption = null;
                 object mangDeviceId = null;
-                // These values persist across loop iterations. A device with a null Status reuses
-                // the previous device's status, and a null status on the first hit throws at the
-                // Contains check.
+                // These values persist across loop iterations, except statusStr, which each device
+                // clears first: a device with a null Status is left out.
                 string statusStr = null;
                 string captionStr = null;
                 string deviceIDStr = null;
@@ -72,6 +71,7 @@ namespace UsbPotBackEndLib
                 foreach (var q in moCollection)
                 {
                     addPortInfo = false;
+                    statusStr = "";
 
                     if (q != null)
                     {

@@ -1538,8 +1538,8 @@ namespace UsbPotBackEndLib
 			if (line.Contains('>') == true)
 			{
 				// Drops the prompt and the one character after '>', e.g. "pot> 0x1F" becomes
-				// "0x1F". Expects at least one character after the '>'.
-				payload = line.Substring(idxPastPrompt + 2);
+				// "0x1F"; a line ending at the '>' gives an empty payload.
+				payload = line.Substring(Math.Min(idxPastPrompt + 2, line.Length));
 			}
 			else
 			{

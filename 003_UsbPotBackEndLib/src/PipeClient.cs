@@ -99,6 +99,7 @@ namespace UsbPotBackEndLib
                         pipeClientStream.Connect(timeout);
                         Raise_ConnectionStatus(true);
                         IsConnected = true;
+                        failureCount = 0;
                         PipeReadAsync();
                     }
                 }
@@ -108,8 +109,8 @@ namespace UsbPotBackEndLib
                     IsConnected = false;
                     failureCount++;
                     Raise_TextInfo("Connect error count = " + failureCount);
-                    // failureCount is never reset, so after four failures every later failure
-                    // raises ConnectionFailure again.
+                    // A connect resets failureCount, so four failures in a row raise
+                    // ConnectionFailure, and every later one raises it again.
                     if (failureCount > 3) {
                         if (this.ConnectionFailure != null)
                         {
@@ -121,8 +122,8 @@ namespace UsbPotBackEndLib
         }
 
         /// <summary>
-        /// async void, so exceptions never reach a caller. The catch ends the read loop silently,
-        /// and IsConnected then stays true.
+        /// async void, so exceptions never reach a caller. The catch ends the read loop and
+        /// reports the pipe as not connected.
         /// </summary>
         private async void PipeReadAsync()
         {
@@ -162,6 +163,8 @@ namespace UsbPotBackEndLib
             catch (Exception ex)
             {
                 string msg = ex.Message;
+                Raise_ConnectionStatus(false);
+                IsConnected = false;
             }
         }
 
@@ -190,15 +193,15 @@ namespace UsbPotBackEndLib
 
             try
             {
-                // Throws NullReferenceException when not connected; the catch then calls Close on
-                // null and throws out of the method.
+                // Throws NullReferenceException when not connected; the catch reports it and
+                // marks the pipe as not connected.
                 pipeClientStream.BeginWrite(byteBuffer, 0, byteBuffer.Length, PipeWriteCallback, null);
             }
             catch (Exception ex)
             {
                 Raise_TextInfo("ERROR [PipeWriteAsync]: " + ex.Message);
-                pipeClientStream.Close();
-                pipeClientStream.Dispose();
+                pipeClientStream?.Close();
+                pipeClientStream?.Dispose();
                 pipeClientStream = null;
                 IsConnected = false;
             }
@@ -225,8 +228,8 @@ namespace UsbPotBackEndLib
             catch (Exception ex)
             {
                 Raise_TextInfo("ERROR [PipeWriteAsync]: " + ex.Message);
-                pipeClientStream.Close();
-                pipeClientStream.Dispose();
+                pipeClientStream?.Close();
+                pipeClientStream?.Dispose();
                 pipeClientStream = null;
                 IsConnected = false;
             }
@@ -243,8 +246,8 @@ namespace UsbPotBackEndLib
             catch (Exception ex)
             {
                 Raise_TextInfo("ERROR [PipeWriteCallback]: " + ex.Message);
-                pipeClientStream.Close();
-                pipeClientStream.Dispose();
+                pipeClientStream?.Close();
+                pipeClientStream?.Dispose();
                 pipeClientStream = null;
                 IsConnected = false;
             }

@@ -293,6 +293,7 @@ namespace UsbPotBackEndLib
                 catch (Exception ex)
                 {
                     string exMsg = ex.Message;
+                    throw;
                 }
             }
         }

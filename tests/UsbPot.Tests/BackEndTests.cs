@@ -88,6 +88,11 @@ namespace UsbPot.Tests
                 backEnd.Server.PipeTeardown();
                 Assert.True(backEnd.Process.WaitForExit(20000));
             }
+            // A reply written with no pipe is dropped.
+            var client = new UsbPotBackEndLib.PipeClient("no-such-pipe");
+            client.PipeWriteAsync("$PIPE,R,1,1,*00\r\n");
+            client.PipeWriteAsyncNoDebug("$PIPE,R,1,1,*00\r\n", false);
+            Assert.False(client.IsConnected);
         }
     }
 }

@@ -78,6 +78,13 @@ namespace UsbPot.Tests
                     client.SendMessage_UsbPotString("name");
                     Harness.WaitFor(() => { lock (lines) return lines.Count == 2; }, 3000, "two reply lines");
                     Assert.Equal(new[] { "0x0200", "name = HOSTC" }, lines);
+
+                    // A send to a pot that has gone is not logged as sent.
+                    var sent = new List<string>();
+                    client.TextInfo += (s, e) => { lock (sent) sent.Add(e.Text); };
+                    pot.Unplug();
+                    client.SendMessage_UsbPotString("name");
+                    Assert.Empty(sent);
                 }
                 finally
                 {
