@@ -26,8 +26,7 @@ namespace UsbPotBackEndLib
         }
 
         /// <summary>
-        /// Null or odd-length input gives null. Bad hex after some pairs leaves the remaining bytes
-        /// as zero, and the partial array is still returned. Example: "0A1F" gives {0x0A, 0x1F}.
+        /// Null, odd-length or bad hex input gives null. Example: "0A1F" gives {0x0A, 0x1F}.
         /// </summary>
         public static byte[] HexStringToBytes(string hexString)
         {
@@ -54,6 +53,7 @@ namespace UsbPotBackEndLib
             {
                 // if parsing fails, finish up gracefully
                 String exMsg = "ERROR [HexHelper]: " + ex.Message;
+                return null;
             }
             
             return result;

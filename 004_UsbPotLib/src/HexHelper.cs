@@ -29,8 +29,8 @@ namespace UsbPotLib
         }
 
         /// <summary>
-        /// Two hex chars per byte: "0a1b" gives { 0x0a, 0x1b }. Odd-length or null input returns
-        /// null.
+        /// Two hex chars per byte: "0a1b" gives { 0x0a, 0x1b }. Odd-length, non-hex or null input
+        /// returns null.
         /// </summary>
         public static byte[] HexStringToBytes(string hexString)
         {
@@ -52,6 +52,7 @@ namespace UsbPotLib
             {
                 string msg = "ERROR [HexHelper]: " + ex.Message;
                 int dummy = 0;
+                return null;
             }
             return bytes;
         }

@@ -766,6 +766,10 @@ namespace UsbPotLib
             // Times this tick's own work so that the next interval can be shortened by it.
             tmrThreadStopwatch.Start();
 
+            // The tick's queries and ReadCtrlRegAction's query take turns, as they wait on the one
+            // pipeCommandEvent.
+            Monitor.Enter(pipeCommandEvent);
+
             // Get two-part timer sequence counter
             //
             SequenceZero = (int)counter0;
@@ -1722,6 +1726,8 @@ namespace UsbPotLib
                 counter1++;
             }
 
+            Monitor.Exit(pipeCommandEvent);
+
             // Measure the tmr-thread execution time
             //
             tmrThreadTime = tmrThreadStopwatch.ElapsedMilliseconds;
@@ -1791,10 +1797,11 @@ namespace UsbPotLib
             stopwatch.Reset();
             stopwatch.Start();
             SendPipeQuery_Ping(SequenceZero);
-            // Every response handler sets this one shared event, whatever command it answers. So
-            // only one query may be in flight at a time: a second outstanding query could release
-            // this wait with the other query's reply. If the pipe is not connected the send is
-            // dropped, and this wait returns false after PIPE_COMMAND_TIMEOUT (1000 ms).
+            // Every response handler (but a ReadRDAC error) sets this one shared event, whatever
+            // command it answers. So only one query may be in flight at a time: a second
+            // outstanding query could release this wait with the other query's reply. If the pipe
+            // is not connected the send is dropped, and this wait returns false after
+            // PIPE_COMMAND_TIMEOUT (1000 ms).
             isPipeCommandSignaled = pipeCommandEvent.WaitOne(PIPE_COMMAND_TIMEOUT, false);
             stopwatch.Stop();
             pipePingTime = stopwatch.ElapsedMilliseconds;
@@ -2443,10 +2450,14 @@ namespace UsbPotLib
         private void pipeserver_LineReceived(object sender, LineReceivedEventArgs e)
         {
             // Each line is handled on its own pool thread. The pipe reader is not held up while
-            // handlers run, and the handlers run alongside the tick thread.
+            // handlers run, and the handlers run alongside the tick thread. One line at a time:
+            // the handlers read the shared protocol message, which the next line would overwrite.
             Task task = Task.Run(() =>
             {
-                Pipe_ProcessLine(e.Line);
+                lock (protocol)
+                {
+                    Pipe_ProcessLine(e.Line);
+                }
             });
         }
 
@@ -2864,7 +2875,10 @@ namespace UsbPotLib
             }
             else
             {
+                // The error value releases no wait, so the query fails on its timeout and no
+                // stale value is taken as the wiper's.
                 MainTextInfo = "[RX: PIPE 'R' ReadRDAC: ERROR]";
+                return;
             }
 
             pipeCommandEvent.Set();
@@ -3829,6 +3843,7 @@ namespace UsbPotLib
         {
             Task task = Task.Run(() =>
             {
+                Monitor.Enter(pipeCommandEvent);
                 bool b3 = ReadCtrlReg_QueryAndResponseWithTimeout();
                 if (b3)
                 {
@@ -3843,6 +3858,7 @@ namespace UsbPotLib
                 {
                     commsState = CommsStateEnum.DestroyBackEnd;
                 }
+                Monitor.Exit(pipeCommandEvent);
 
             });
         }

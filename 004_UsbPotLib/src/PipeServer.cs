@@ -97,6 +97,7 @@ namespace UsbPotLib
             catch (Exception ex)
             {
                 string s = ex.Message;
+                Raise_ConnectionStatus(false);
             }
         }
         #endregion
@@ -148,6 +149,7 @@ namespace UsbPotLib
                     pipeServerStream.Dispose();
                     pipeServerStream = null;
                     IsConnected = false;
+                    lineBuilder.Clear();
                     Raise_ConnectionStatus(false);
                     return;
                 }
@@ -165,6 +167,8 @@ namespace UsbPotLib
             catch (Exception ex)
             {
                 string msg = ex.Message;
+                IsConnected = false;
+                Raise_ConnectionStatus(false);
             }
         }
         #endregion

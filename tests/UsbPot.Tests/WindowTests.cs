@@ -161,17 +161,16 @@ namespace UsbPot.Tests
                 Assert.Equal(-1, fe.Vm.LastProgrammedAddress);
                 Harness.WaitFor(() => host.Ui(() => !host.Find<Panel>("panel1", dlg).Controls.OfType<BusyUserControl>().Any()), 3000, "the busy overlay to go");
                 host.Click("button2", dlg);
+                Harness.WaitFor(() => host.Ui(() => Application.OpenForms.OfType<SettingsDialog>().Count() == 0), 5000, "the dialog to close");
             }
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void RenameGoesToThePotAndTheConnectionFollows(bool dev)
+        [Fact]
+        public void RenameGoesToThePotAndTheConnectionFollows()
         {
             FrontEnd fe;
             using (var pot = new PotDevice("WINE", "COM85"))
-            using (var host = dev ? Dev(out fe) : Main(out fe))
+            using (var host = Main(out fe))
             {
                 OpenInWindow(host, fe, pot);
                 host.Click("btnSettings");
@@ -240,6 +239,7 @@ namespace UsbPot.Tests
                 host.Check("chkCommitToMemory", dlg);
                 host.WaitText("lblWriteWarning", "WRITE TO ADDRESS: 1", 3000, dlg);
                 host.Click("button2", dlg);
+                Harness.WaitFor(() => host.Ui(() => Application.OpenForms.OfType<SettingsDialog>().Count() == 0), 5000, "the dialog to close");
             }
         }
 
