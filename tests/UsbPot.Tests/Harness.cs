@@ -127,6 +127,12 @@ namespace UsbPot.Tests
             return dlg;
         }
 
+        /// <summary>Waits for the settings dialog to have closed.</summary>
+        public void WaitDialogClosed()
+        {
+            Harness.WaitFor(() => Ui(() => Application.OpenForms.OfType<SettingsDialog>().Count() == 0), 5000, "the dialog to close");
+        }
+
         public void WaitText(string controlName, string text, int timeoutMs = 10000, Form form = null)
         {
             if (!Harness.Until(() => Text(controlName, form) == text, timeoutMs))

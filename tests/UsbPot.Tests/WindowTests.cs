@@ -148,7 +148,7 @@ namespace UsbPot.Tests
                 host.Ui(() => fe.Vm.IsSettingsBusy = true);
                 host.Ui(() => fe.Vm.IsSettingsBusy = false);
                 host.Click("button2", dlg);
-                Harness.WaitFor(() => host.Ui(() => Application.OpenForms.OfType<SettingsDialog>().Count() == 0), 5000, "the dialog to close");
+                host.WaitDialogClosed();
 
                 OpenInWindow(host, fe, pot);
                 host.Click("btnSettings");
@@ -161,7 +161,7 @@ namespace UsbPot.Tests
                 Assert.Equal(-1, fe.Vm.LastProgrammedAddress);
                 Harness.WaitFor(() => host.Ui(() => !host.Find<Panel>("panel1", dlg).Controls.OfType<BusyUserControl>().Any()), 3000, "the busy overlay to go");
                 host.Click("button2", dlg);
-                Harness.WaitFor(() => host.Ui(() => Application.OpenForms.OfType<SettingsDialog>().Count() == 0), 5000, "the dialog to close");
+                host.WaitDialogClosed();
             }
         }
 
@@ -202,7 +202,7 @@ namespace UsbPot.Tests
                     Form dlg = host.Dialog();
                     host.SetText("txtDeviceName", name, dlg);
                     host.Click("button1", dlg);
-                    Harness.WaitFor(() => host.Ui(() => Application.OpenForms.OfType<SettingsDialog>().Count() == 0), 5000, "the dialog to close");
+                    host.WaitDialogClosed();
                     if (name == "BAD-NAME")
                         host.WaitText("lblUserTextInfo", "Name REJECTED: alphanumeric characters only!");
                     else if (name != "")
@@ -239,7 +239,7 @@ namespace UsbPot.Tests
                 host.Check("chkCommitToMemory", dlg);
                 host.WaitText("lblWriteWarning", "WRITE TO ADDRESS: 1", 3000, dlg);
                 host.Click("button2", dlg);
-                Harness.WaitFor(() => host.Ui(() => Application.OpenForms.OfType<SettingsDialog>().Count() == 0), 5000, "the dialog to close");
+                host.WaitDialogClosed();
             }
         }
 
