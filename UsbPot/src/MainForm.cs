@@ -212,13 +212,13 @@ namespace UsbPot
         private void cmbComPort_SelectedIndexChanged(object sender, EventArgs e)
         {
             string strItem = Convert.ToString(this.cmbComPort.SelectedItem);
-			string[] arry_A = strItem.Split();
-			string str0 = arry_A[0];
-			vm.SelectedDeviceName = str0;
+			string[] splitText = strItem.Split();
+			string selectedDeviceName = splitText[0];
+			vm.SelectedDeviceName = selectedDeviceName;
 			
 			//---new (remove COM port from ComboBox)---
 			string comPort = "";
-			int index0 = 0;
+			int comIndex = 0;
 			
 			if (strItem == "None")
 			{
@@ -228,9 +228,9 @@ namespace UsbPot
 			{
 				// Every item other than "None" must contain "COM"; otherwise LastIndexOf returns -1
 				// and Substring throws.
-				index0 = strItem.LastIndexOf("COM");
-				string s0A = strItem.Substring(index0);
-				comPort = s0A.Replace(")", string.Empty);
+				comIndex = strItem.LastIndexOf("COM");
+				string comString = strItem.Substring(comIndex);
+				comPort = comString.Replace(")", string.Empty);
 			}
 			vm.SelectedDeviceComPort = comPort;
         }
