@@ -11,9 +11,9 @@ using System.Threading;
 namespace UsbPot
 {
     /// <summary>
-    /// The main window. It shows view model state and forwards user actions to the view model. The
-    /// view model raises PropertyChanged from other threads, so every UpdateForm_ method marshals
-    /// itself onto the UI thread.
+    /// The developer window (UsbPot.exe /dev). It shows view model state and forwards user actions
+    /// to the view model. The view model raises PropertyChanged from other threads, so every
+    /// UpdateForm_ method marshals itself onto the UI thread.
     /// </summary>
     public class DevMainForm : Form
     {
