@@ -86,7 +86,7 @@ namespace UsbPotBackEnd
             this.btnClear.TabIndex = 2;
             this.btnClear.Text = "Clear";
             this.btnClear.UseVisualStyleBackColor = true;
-            this.btnClear.Click += new System.EventHandler(this.ButtonClearCliked);
+            this.btnClear.Click += new System.EventHandler(this.ButtonClearClicked);
             // 
             // lblComConnectionState
             // 
@@ -106,7 +106,7 @@ namespace UsbPotBackEnd
             this.btnConnectPipe.TabIndex = 5;
             this.btnConnectPipe.Text = "Connect";
             this.btnConnectPipe.UseVisualStyleBackColor = true;
-            this.btnConnectPipe.Click += new System.EventHandler(this.ButtonConnectCliked);
+            this.btnConnectPipe.Click += new System.EventHandler(this.ButtonConnectClicked);
             // 
             // btnDisconnectPipe
             // 
@@ -116,7 +116,7 @@ namespace UsbPotBackEnd
             this.btnDisconnectPipe.TabIndex = 6;
             this.btnDisconnectPipe.Text = "Teardown";
             this.btnDisconnectPipe.UseVisualStyleBackColor = true;
-            this.btnDisconnectPipe.Click += new System.EventHandler(this.ButtonDisconnectCliked);
+            this.btnDisconnectPipe.Click += new System.EventHandler(this.ButtonDisconnectClicked);
             // 
             // lblPipeClientConnectionState
             // 

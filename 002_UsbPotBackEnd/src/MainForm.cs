@@ -27,8 +27,7 @@ namespace UsbPotBackEnd
 
             // Fills the time label from the local clock, formatted in the current culture, until
             // the view model raises TimeString.
-            String timeString = System.DateTime.Now.ToString();
-            this.UpdateFormTimeLabel(timeString);
+            this.UpdateFormTimeLabel(System.DateTime.Now.ToString());
         }
 
 
@@ -75,17 +74,17 @@ namespace UsbPotBackEnd
 
 
 
-        private void ButtonClearCliked(object sender, EventArgs e)
+        private void ButtonClearClicked(object sender, EventArgs e)
         {
             this.txtConsole.Clear();
         }
 
-        private void ButtonConnectCliked(object sender, EventArgs e)
+        private void ButtonConnectClicked(object sender, EventArgs e)
         {
             vm.ConnectPipeCommand.Execute(null);
         }
 
-        private void ButtonDisconnectCliked(object sender, EventArgs e)
+        private void ButtonDisconnectClicked(object sender, EventArgs e)
         {
             vm.TeardownPipeCommand.Execute(null);
         }
@@ -102,8 +101,7 @@ namespace UsbPotBackEnd
             else
             {
                 // A multiline TextBox only breaks lines on CRLF.
-                string temp_txt = txt + "\r\n";
-                txtConsole.AppendText(temp_txt);
+                txtConsole.AppendText(txt + "\r\n");
                 // Moving the caret to the end and scrolling keeps the newest line in view.
                 txtConsole.SelectionStart = txtConsole.Text.Length;
                 this.txtConsole.ScrollToCaret();
@@ -414,13 +412,11 @@ namespace UsbPotBackEnd
             switch (e.PropertyName)
             {
                 case "Title":
-                    string titleString = vm.Title;
-                    this.UpdateFormTitleText(titleString);
+                    this.UpdateFormTitleText(vm.Title);
                     break;
 
                 case "TimeString":
-                    string timeString = vm.TimeString;
-                    this.UpdateFormTimeLabel(timeString);
+                    this.UpdateFormTimeLabel(vm.TimeString);
                     break;
 
                 case "MainTextInfo":
@@ -428,8 +424,7 @@ namespace UsbPotBackEnd
                     break;
 
                 case "IsComPortOpen":
-                    bool state = vm.IsComPortOpen;
-                    this.UpdateFormComConnectionStateLabel(state);
+                    this.UpdateFormComConnectionStateLabel(vm.IsComPortOpen);
                     break;
 
                 case "IsPipeClientConnected":
@@ -461,8 +456,7 @@ namespace UsbPotBackEnd
                     break;
 
                 case "SequenceZero":
-                    int seq_zero = vm.SequenceZero;
-                    this.UpdateFormSequenceZero(seq_zero);
+                    this.UpdateFormSequenceZero(vm.SequenceZero);
                     break;
 
                 case "PingStateA":
@@ -482,12 +476,10 @@ namespace UsbPotBackEnd
                     break;
 
                 case "BackEndPingAckTime":
-                    Int64 ms = vm.BackEndPingAckTime;
-                    this.UpdateFormBackEndPingTime(ms);
+                    this.UpdateFormBackEndPingTime(vm.BackEndPingAckTime);
                     break;
                 case "IsPingWatchdog":
-                    bool b = vm.IsPingWatchdog;
-                    this.UpdateFormPingWatchdog(b);
+                    this.UpdateFormPingWatchdog(vm.IsPingWatchdog);
                     break;
             }
         }

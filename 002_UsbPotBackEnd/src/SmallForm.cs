@@ -62,9 +62,7 @@ namespace UsbPotBackEnd {
             vm = mainViewModel;            
             // The time label is filled immediately so it shows a real time before the first
             // TimeString change arrives.
-            String    ss;
-            ss = DateTime.Now.ToString();
-            UpdateForm_TimeLabel(ss);
+            UpdateForm_TimeLabel(DateTime.Now.ToString());
         }
 
 
@@ -168,9 +166,7 @@ namespace UsbPotBackEnd {
                 // order they were queued.
                 BeginInvoke(new Action<string>(UpdateForm_ConsoleText), txt);
             } else {
-                String  s = null;
-                s = txt + "\r\n";
-                txtConsole.AppendText(s);
+                txtConsole.AppendText(txt + "\r\n");
                 // Moving the caret to the end and then scrolling to it keeps the newest line in
                 // view.
                 txtConsole.SelectionStart = txtConsole.Text.Length;
@@ -443,24 +439,18 @@ namespace UsbPotBackEnd {
             // the event, and each Update method marshals to the UI thread itself.
             switch (e.PropertyName) {
                 case "Title":
-                    string title;
                     // Values are read from the view model when the event is handled, so a later
                     // change may already be visible here.
-                    title = vm.Title;
-                    UpdateForm_TitleText(title);
+                    UpdateForm_TitleText(vm.Title);
                     break;
                 case "TimeString":
-                    String      ss;
-                    ss = vm.TimeString;
-                    UpdateForm_TimeLabel(ss);
+                    UpdateForm_TimeLabel(vm.TimeString);
                     break;
                 case "MainTextInfo":
                     UpdateForm_ConsoleText(vm.MainTextInfo);
                     break;
                 case "IsComPortOpen":
-                    bool    b;
-                    b = vm.IsComPortOpen;
-                    UpdateForm_ComConnectionStateLabel(b);
+                    UpdateForm_ComConnectionStateLabel(vm.IsComPortOpen);
                     break;
                 case "IsPipeClientConnected":
                     if (vm.IsPipeClientConnected == true) {
