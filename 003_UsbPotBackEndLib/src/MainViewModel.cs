@@ -152,8 +152,7 @@ namespace UsbPotBackEndLib
 			// program path plus two arguments. Otherwise it stays empty. args[2] is not read.
 			if (args.Length == 3)
 			{
-				string pipeName = args[1];
-				this.pipeName = pipeName;
+				this.pipeName = args[1];
 			}
 		}
 
@@ -257,9 +256,7 @@ namespace UsbPotBackEndLib
 		/// <param name="e"></param>
 		private void pipeclient_TextInfo(object sender, TextInfoEventArgs e)
 		{
-			string txt = e.Text;
-
-			MainTextInfo = txt;
+			MainTextInfo = e.Text;
 		}
 
 		/// <summary>
@@ -269,10 +266,8 @@ namespace UsbPotBackEndLib
 		/// <param name="e"></param>
 		private void serialClient_LineReceived(object sender, LineReceivedEventArgs e)
 		{
-			string SerialLine = e.Line;
-
 			// Process the incoming serial line synchronously.
-			this.Serial_ProcessLine(SerialLine);
+			this.Serial_ProcessLine(e.Line);
 		}
 
 		/// <summary>
@@ -302,8 +297,7 @@ namespace UsbPotBackEndLib
 		private void tmr_Tick(object tmrState)
 		{
 			// Display the current time
-			string strTimeNow = DateTime.Now.ToString();
-			TimeString = strTimeNow;
+			TimeString = DateTime.Now.ToString();
 
 			// If the component that manages the front end named pipe
 			// connection thinks that the pipe is disconnected then call
@@ -941,8 +935,7 @@ namespace UsbPotBackEndLib
 			{
 				// Holds the last text reply. A number reply also releases the wait but does not
 				// change it, so the earlier text is sent.
-				string txt = ConsoleCommandResponse;
-				this.SendPipeResponse_ConsoleCommand(txt, recvSeqNum);
+				this.SendPipeResponse_ConsoleCommand(ConsoleCommandResponse, recvSeqNum);
 			}
 			else
 			{
@@ -1023,7 +1016,7 @@ namespace UsbPotBackEndLib
 			int seqNumber = recvSeqNum;
 			string seqNumberStr = seqNumber.ToString();
 
-			int cmd = 1;		// Ping
+			int cmd = (int)CmdCodeEnum.Ping;
 			string cmdStr = cmd.ToString();
 
 			byte[] valBytes = new byte[2];
@@ -1064,7 +1057,7 @@ namespace UsbPotBackEndLib
 			int seqNumber = recvSeqNum;
 			string seqNumberStr = seqNumber.ToString();
 
-			int cmd = 13;		// PingWatchdog
+			int cmd = (int)CmdCodeEnum.PingWatchdog;
 			string cmdStr = cmd.ToString();
 
 			byte[] valBytes = new byte[1];
@@ -1098,17 +1091,17 @@ namespace UsbPotBackEndLib
 			int seqNumber = recvSeqNum;
 			string seqNumberStr = seqNumber.ToString();
 
-			int cmd = 3;        // ResponseSerialPortList
+			int cmd = (int)CmdCodeEnum.GetComPortList;
 			string cmdStr = cmd.ToString();
 
-			int lenners = comPortList.Count;
+			int itemCount = comPortList.Count;
 			int numCommas = 0;
 			int lengthOfAll = 0;
 
 			// Compute length
-			if (lenners != 0)
+			if (itemCount != 0)
 			{
-				numCommas = lenners - 1;
+				numCommas = itemCount - 1;
 
 				foreach (string item in comPortList)
 				{
@@ -1118,7 +1111,7 @@ namespace UsbPotBackEndLib
 
 			// Add commas for each item
 			byte[] allBytes = null;
-			if (lenners != 0)
+			if (itemCount != 0)
 			{
 				// Items are joined with commas as ASCII bytes: {"COM3", "COM8"} gives "COM3,COM8",
 				// which is 4 + 4 + 1 = 9 bytes with no trailing comma.
@@ -1178,7 +1171,7 @@ namespace UsbPotBackEndLib
 			int seqNumber = recvSeqNum;
 			string seqNumberStr = seqNumber.ToString();
 
-			int cmd = 4;        // Open com port
+			int cmd = (int)CmdCodeEnum.OpenComPort;
 			string cmdStr = cmd.ToString();
 
 			byte[] stateBytes = new byte[1];
@@ -1212,7 +1205,7 @@ namespace UsbPotBackEndLib
 			int seqNumber = recvSeqNum;
 			string seqNumberStr = seqNumber.ToString();
 
-			int cmd = 5;        // Close com port
+			int cmd = (int)CmdCodeEnum.CloseComPort;
 			string cmdStr = cmd.ToString();
 
 			byte[] stateBytes = new byte[1];
@@ -1248,7 +1241,7 @@ namespace UsbPotBackEndLib
 			int seqNumber = recvSeqNum;
 			string seqNumberStr = seqNumber.ToString();
 
-			int cmd = 6;		// WriteRDAC
+			int cmd = (int)CmdCodeEnum.WriteRDAC;
 			string cmdStr = cmd.ToString();
 
 			byte[] valBytes = new byte[2];
@@ -1285,7 +1278,7 @@ namespace UsbPotBackEndLib
 			int seqNumber = recvSeqNum;
 			string seqNumberStr = seqNumber.ToString();
 
-			int cmd = 7;		// ReadRDAC
+			int cmd = (int)CmdCodeEnum.ReadRDAC;
 			string cmdStr = cmd.ToString();
 
 			byte[] valBytes = new byte[2];
@@ -1322,7 +1315,7 @@ namespace UsbPotBackEndLib
 			int seqNumber = recvSeqNum;
 			string seqNumberStr = seqNumber.ToString();
 
-			int cmd = 8;		// StoreRDAC
+			int cmd = (int)CmdCodeEnum.StoreRDAC;
 			string cmdStr = cmd.ToString();
 
 			byte[] valBytes = new byte[2];
@@ -1359,7 +1352,7 @@ namespace UsbPotBackEndLib
 			int seqNumber = recvSeqNum;
 			string seqNumberStr = seqNumber.ToString();
 
-			int cmd = 9;		// WriteCtrlReg
+			int cmd = (int)CmdCodeEnum.WriteCtrlReg;
 			string cmdStr = cmd.ToString();
 
 			byte[] valBytes = new byte[2];
@@ -1396,7 +1389,7 @@ namespace UsbPotBackEndLib
 			int seqNumber = recvSeqNum;
 			string seqNumberStr = seqNumber.ToString();
 
-			int cmd = 10;		// ReadCtrlReg
+			int cmd = (int)CmdCodeEnum.ReadCtrlReg;
 			string cmdStr = cmd.ToString();
 
 			byte[] valBytes = new byte[2];
@@ -1433,7 +1426,7 @@ namespace UsbPotBackEndLib
 			int seqNumber = recvSeqNum;
 			string seqNumberStr = seqNumber.ToString();
 
-			int cmd = 11;		// ReadMemory
+			int cmd = (int)CmdCodeEnum.ReadMemory;
 			string cmdStr = cmd.ToString();
 
 			byte[] valBytes = new byte[2];
@@ -1470,7 +1463,7 @@ namespace UsbPotBackEndLib
 			int seqNumber = recvSeqNum;
 			string seqNumberStr = seqNumber.ToString();
 
-			int cmd = 12;		// ConsoleCommand
+			int cmd = (int)CmdCodeEnum.ConsoleCommand;
 			string cmdStr = cmd.ToString();
 
 			byte[] valBytes = System.Text.Encoding.ASCII.GetBytes(response);
@@ -1505,7 +1498,7 @@ namespace UsbPotBackEndLib
 			int seqNumber = 111;
 			string seqNumberStr = seqNumber.ToString();
 
-			int cmd = 2;		// UsbDeviceChange
+			int cmd = (int)CmdCodeEnum.UsbDeviceChange;
 			string cmdStr = cmd.ToString();
 
 			string val16Str = "";

@@ -38,12 +38,12 @@ namespace UsbPotBackEndLib
             get
             {
                 // "nm" is returned when no port is open or reading the name throws.
-                string xx = "nm";
+                string portName = "nm";
                 try
                 {
                     if (serialPort != null)
                     {
-                        xx = serialPort.PortName;
+                        portName = serialPort.PortName;
                     }
                 }
                 catch (Exception ex)
@@ -51,7 +51,7 @@ namespace UsbPotBackEndLib
                     string msg = ex.Message;
                 }
 
-                return xx;
+                return portName;
             }
         }
 
@@ -176,7 +176,7 @@ namespace UsbPotBackEndLib
                 return;
 
             int buflen = retCnt;
-            int removed = 0;
+            int keptCount = 0;
             int bytesRemaining = buflen;
 
             byte bufByte = 0;
@@ -193,11 +193,11 @@ namespace UsbPotBackEndLib
                 }
                 else
                 {
-                    if (removed != x)
+                    if (keptCount != x)
                     {
-                        buffer[removed] = bufByte;
+                        buffer[keptCount] = bufByte;
                     }
-                    removed++;
+                    keptCount++;
                 }
             }
 
@@ -306,8 +306,8 @@ namespace UsbPotBackEndLib
             // format the text in the format the backend lib would use
             //   0xXXXX
             string hexStr4 = val.ToString("X4");
-            string strVal=("0x" + hexStr4[0] + hexStr4[1] + hexStr4[2] + hexStr4[3]).ToString();
-            string strToSendCRLF = ("0x" + hexStr4[0] + hexStr4[1] + hexStr4[2] + hexStr4[3]).ToString() + "\r\n";
+            string strVal="0x" + hexStr4[0] + hexStr4[1] + hexStr4[2] + hexStr4[3];
+            string strToSendCRLF = "0x" + hexStr4[0] + hexStr4[1] + hexStr4[2] + hexStr4[3] + "\r\n";
             try
             {
                 SendMessage_Text(strToSendCRLF);
@@ -333,7 +333,7 @@ namespace UsbPotBackEndLib
         /// </summary>
         public void SendMessage_UsbPotString(string message)
         {
-            string strToSendCRLF = (message + "\r\n").ToString();
+            string strToSendCRLF = message + "\r\n";
             try
             {
                 SendMessage_Text(strToSendCRLF);
