@@ -1210,14 +1210,14 @@ namespace UsbPotLib
                             {
                                 // Extract the "=" part
                                 //
-                                string t0 = ConsoleCommand_Response;
+                                string response = ConsoleCommand_Response;
                                 // The value after the first "=" with whitespace trimmed: "name =
                                 // ABC" gives "ABC". With no "=", IndexOf gives -1 and the whole
                                 // response is kept.
-                                int idx0 = t0.IndexOf("=");
-                                string t1 = t0.Substring(idx0 + 1);
-                                t1 = t1.Trim();
-                                DevName = t1;
+                                int idx0 = response.IndexOf("=");
+                                string name = response.Substring(idx0 + 1);
+                                name = name.Trim();
+                                DevName = name;
 
                                 // NEXT: Get memory 14
                                 //
@@ -1398,12 +1398,12 @@ namespace UsbPotLib
                             {
                                 // Keep the whole trimmed response
                                 //
-                                string t0 = ConsoleCommand_Response;
-                                int idx0 = t0.IndexOf("=");
+                                string response = ConsoleCommand_Response;
+                                int idx0 = response.IndexOf("=");
                                 // Unlike the name, the whole trimmed response is kept, "="
                                 // included.
-                                string t1 = t0.Trim();
-                                DevFwVersion = t1;
+                                string version = response.Trim();
+                                DevFwVersion = version;
 
                                 // NEXT: Return to comms maintenance mode
                                 //
@@ -2441,8 +2441,7 @@ namespace UsbPotLib
         //
         private void pipeserver_TextInfo(object sender, TextInfoEventArgs e)
         {
-            string info = e.Text;
-            MainTextInfo = info;
+            MainTextInfo = e.Text;
         }
 
         // Pipe Receive Event
@@ -3138,7 +3137,7 @@ namespace UsbPotLib
 
         // Display_CtrlReg
         //
-        private void Display_CtrlReg(uint ctlrReg)
+        private void Display_CtrlReg(uint ctrlReg)
         {
             // Each bit is reported separately. CR3 also sets the popup, reporting whether the last
             // store to memory succeeded. Example: 0x0B has CR0, CR1 and CR3 set and shows
@@ -3148,7 +3147,7 @@ namespace UsbPotLib
             byte CR2 = 4;
             byte CR3 = 8;
 
-            byte cr0Result = (byte)(CR0 & ctlrReg);
+            byte cr0Result = (byte)(CR0 & ctrlReg);
             string cr0string = String.Empty;
             if (cr0Result == 0)
             {
@@ -3159,7 +3158,7 @@ namespace UsbPotLib
                 cr0string = "CR0 = 1, enable device for 20-TP program";
             }
 
-            byte cr1Result = (byte)(CR1 & ctlrReg);
+            byte cr1Result = (byte)(CR1 & ctrlReg);
             cr1Result >>= 1;
             string cr1string = String.Empty;
             if (cr1Result == 0)
@@ -3171,7 +3170,7 @@ namespace UsbPotLib
                 cr1string = "CR1 = 1, allow update of wiper position through digital Interface";
             }
 
-            byte cr2Result = (byte)(CR2 & ctlrReg);
+            byte cr2Result = (byte)(CR2 & ctrlReg);
             cr2Result >>= 2;
             string cr2string = String.Empty;
             if (cr2Result == 0)
@@ -3183,7 +3182,7 @@ namespace UsbPotLib
                 cr2string = "CR2 = 1, (Calibration) normal mode enabled";
             }
 
-            byte cr3Result = (byte)(CR3 & ctlrReg);
+            byte cr3Result = (byte)(CR3 & ctrlReg);
             cr3Result >>= 3;
             string cr3string = String.Empty;
             if (cr3Result == 0)
@@ -3197,7 +3196,7 @@ namespace UsbPotLib
                 UserTextInfo = "New default wiper value write successful";
             }
 
-            MainTextInfo = "ControlRegister: 0x" + ctlrReg.ToString("X4");
+            MainTextInfo = "ControlRegister: 0x" + ctrlReg.ToString("X4");
             MainTextInfo = "  " + cr0string;
             MainTextInfo = "  " + cr1string;
             MainTextInfo = "  " + cr2string;
@@ -3213,10 +3212,8 @@ namespace UsbPotLib
             // SequenceZero as two hex digits, so 3 gives "03".
             string strQ = "$PIPE,Q";
             // Reading SeqNumberValue advances it, so it is read once per message.
-            int temp0 = SeqNumberValue;
-            string strSeqNumber = temp0.ToString();
-            int temp1 = (int)CmdCodeEnum.Ping;
-            string strCommandCode = temp1.ToString();
+            string strSeqNumber = SeqNumberValue.ToString();
+            string strCommandCode = ((int)CmdCodeEnum.Ping).ToString();
 
             string strPingSequence = pingSequence.ToString("X2");
 
@@ -3241,10 +3238,8 @@ namespace UsbPotLib
         private void SendPipeQuery_OpenComPort(string comPort)
         {
             string strQ = "$PIPE,Q";
-            int temp0 = SeqNumberValue;
-            string strSeqNumber = temp0.ToString();
-            int temp1 = (int)CmdCodeEnum.OpenComPort;
-            string strCommandCode = temp1.ToString();
+            string strSeqNumber = SeqNumberValue.ToString();
+            string strCommandCode = ((int)CmdCodeEnum.OpenComPort).ToString();
 
             byte[] portNumberArray = new byte[1];
             
@@ -3293,10 +3288,8 @@ namespace UsbPotLib
         private void SendPipeQuery_CloseComPort()
         {
             string strQ = "$PIPE,Q";
-            int temp0 = SeqNumberValue;
-            string strSeqNumber = temp0.ToString();
-            int temp1 = (int)CmdCodeEnum.CloseComPort;
-            string strCommandCode = temp1.ToString();
+            string strSeqNumber = SeqNumberValue.ToString();
+            string strCommandCode = ((int)CmdCodeEnum.CloseComPort).ToString();
             string strPayload = string.Empty;
 
             string strBaseMessage = strQ + "," + strSeqNumber + "," + strCommandCode + ",";
@@ -3318,10 +3311,8 @@ namespace UsbPotLib
         private void SendPipeQuery_GetComPortList()
         {
             string strQ = "$PIPE,Q";
-            int temp0 = SeqNumberValue;
-            string strSeqNumber = temp0.ToString();
-            int temp1 = (int)CmdCodeEnum.GetComPortList;
-            string strCommandCode = temp1.ToString();
+            string strSeqNumber = SeqNumberValue.ToString();
+            string strCommandCode = ((int)CmdCodeEnum.GetComPortList).ToString();
 
             string strPayload = string.Empty;
 
@@ -3344,10 +3335,8 @@ namespace UsbPotLib
         private void SendPipeQuery_PingWatchdog(byte state)
         {
             string strQ = "$PIPE,Q";
-            int temp0 = SeqNumberValue;
-            string strSeqNumber = temp0.ToString();
-            int temp1 = (int)CmdCodeEnum.PingWatchdog;
-            string strCommandCode = temp1.ToString();
+            string strSeqNumber = SeqNumberValue.ToString();
+            string strCommandCode = ((int)CmdCodeEnum.PingWatchdog).ToString();
 
             byte[] stateArray = new byte[1];
             stateArray[0] = (byte)state;
@@ -3372,10 +3361,8 @@ namespace UsbPotLib
         private void SendPipeQuery_WriteRDAC(int rdacValue)
         {
             string strQ = "$PIPE,Q";
-            int temp0 = SeqNumberValue;
-            string strSeqNumber = temp0.ToString();
-            int temp1 = (int)CmdCodeEnum.WriteRDAC;
-            string strCommandCode = temp1.ToString();
+            string strSeqNumber = SeqNumberValue.ToString();
+            string strCommandCode = ((int)CmdCodeEnum.WriteRDAC).ToString();
 
             byte[] rdacValueArray = new byte[2];
 
@@ -3414,10 +3401,8 @@ namespace UsbPotLib
         private void SendPipeQuery_ReadRDAC()
         {
             string strQ = "$PIPE,Q";
-            int temp0 = SeqNumberValue;
-            string strSeqNumber = temp0.ToString();
-            int temp1 = (int)CmdCodeEnum.ReadRDAC;
-            string strCommandCode = temp1.ToString();
+            string strSeqNumber = SeqNumberValue.ToString();
+            string strCommandCode = ((int)CmdCodeEnum.ReadRDAC).ToString();
 
             string strPayload = string.Empty;
 
@@ -3440,10 +3425,8 @@ namespace UsbPotLib
         private void SendPipeQuery_StoreRDAC()
         {
             string strQ = "$PIPE,Q";
-            int temp0 = SeqNumberValue;
-            string strSeqNumber = temp0.ToString();
-            int temp1 = (int)CmdCodeEnum.StoreRDAC;
-            string strCommandCode = temp1.ToString();
+            string strSeqNumber = SeqNumberValue.ToString();
+            string strCommandCode = ((int)CmdCodeEnum.StoreRDAC).ToString();
 
             string strPayload = string.Empty;
 
@@ -3466,10 +3449,8 @@ namespace UsbPotLib
         private void SendPipeQuery_WriteCtrlReg(byte ctrlReg)
         {
             string strQ = "$PIPE,Q";
-            int temp0 = SeqNumberValue;
-            string strSeqNumber = temp0.ToString();
-            int temp1 = (int)CmdCodeEnum.WriteCtrlReg;
-            string strCommandCode = temp1.ToString();
+            string strSeqNumber = SeqNumberValue.ToString();
+            string strCommandCode = ((int)CmdCodeEnum.WriteCtrlReg).ToString();
             byte[] ctrlRegWriteArray = new byte[1];
             ctrlRegWriteArray[0] = ctrlReg;
             string ctrlRegWriteString = HexHelper.BytesToHexString(ctrlRegWriteArray);
@@ -3493,10 +3474,8 @@ namespace UsbPotLib
         private void SendPipeQuery_ReadCtrlReg()
         {
             string strQ = "$PIPE,Q";
-            int temp0 = SeqNumberValue;
-            string strSeqNumber = temp0.ToString();
-            int temp1 = (int)CmdCodeEnum.ReadCtrlReg;
-            string strCommandCode = temp1.ToString();
+            string strSeqNumber = SeqNumberValue.ToString();
+            string strCommandCode = ((int)CmdCodeEnum.ReadCtrlReg).ToString();
 
             string strPayload = string.Empty;
 
@@ -3519,10 +3498,8 @@ namespace UsbPotLib
         private void SendPipeQuery_ReadMemory(byte addrOffset)
         {
             string strQ = "$PIPE,Q";
-            int temp0 = SeqNumberValue;
-            string strSeqNumber = temp0.ToString();
-            int temp1 = (int)CmdCodeEnum.ReadMemory;
-            string strCommandCode = temp1.ToString();
+            string strSeqNumber = SeqNumberValue.ToString();
+            string strCommandCode = ((int)CmdCodeEnum.ReadMemory).ToString();
 
             byte[] addrMemArray = new byte[1];
             addrMemArray[0] = addrOffset;
@@ -3547,10 +3524,8 @@ namespace UsbPotLib
         private void SendPipeQuery_ConsoleCommand(string consoleCommandLine)
         {
             string strQ = "$PIPE,Q";
-            int temp0 = SeqNumberValue;
-            string strSeqNumber = temp0.ToString();
-            int temp1 = (int)CmdCodeEnum.ConsoleCommand;
-            string strCommandCode = temp1.ToString();
+            string strSeqNumber = SeqNumberValue.ToString();
+            string strCommandCode = ((int)CmdCodeEnum.ConsoleCommand).ToString();
 
             // The command text is sent as ASCII bytes converted to hex text. Encoding.ASCII turns
             // any non-ASCII character, for example in a new device name, into '?'.
