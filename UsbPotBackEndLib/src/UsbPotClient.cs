@@ -307,7 +307,7 @@ namespace UsbPotBackEndLib
             //   0xXXXX
             string hexStr4 = val.ToString("X4");
             string strVal="0x" + hexStr4[0] + hexStr4[1] + hexStr4[2] + hexStr4[3];
-            string strToSendCRLF = "0x" + hexStr4[0] + hexStr4[1] + hexStr4[2] + hexStr4[3] + "\r\n";
+            string strToSendCRLF = strVal + "\r\n";
             try
             {
                 SendMessage_Text(strToSendCRLF);
